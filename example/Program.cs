@@ -1,0 +1,26 @@
+// Plays the phone's part: launches the app on the stand-in phone and reads one gesture a line from
+// standard input (tap TEXT, swipe, back, wait MS, deactivate, activate, close, open URI), printing
+// the screen after each. A message box with OK and Cancel takes the next line, ok or cancel.
+using System;
+using Microsoft.Phone.Host;
+
+var host = PhoneHost.Launch(typeof(MetroSnake.App), box =>
+{
+    Console.WriteLine(box + "  (ok or cancel?)");
+    return Console.ReadLine()?.Trim() == "ok";
+});
+Console.Write(host.Screen());
+string line;
+while (!host.Closed && (line = Console.ReadLine()) != null)
+{
+    Console.WriteLine("> " + line);
+    try
+    {
+        host.Do(line);
+    }
+    catch (ArgumentException ex)
+    {
+        Console.WriteLine(ex.Message);
+    }
+    Console.Write(host.Screen());
+}
