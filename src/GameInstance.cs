@@ -274,12 +274,14 @@ namespace MetroSnake
                         
                         State.OpponentSnakeInstance.RemoveTail(item as SnakeElement, _canvas);
                         State.Score += 500;
+                        return Collision.SnakeCollision;
                     }
                     if (item.GetType() == typeof(SnakeElement) && typeof(OpponentSnake) == snake.GetType())
                     {
 
                         State.SnakeInstance.RemoveTail(item as SnakeElement, _canvas);
                         State.Score -= 500;
+                        return Collision.SnakeCollision;
                     }
                     // Covers items such as walls. Snake elements are created with DeadOnCollision
                     // false, so they never end a move here.

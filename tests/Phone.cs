@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using MetroSnake;
@@ -36,6 +37,11 @@ namespace MetroSnake.Tests
             Assert.DoesNotContain("handled an error", screen);
             return screen;
         }
+
+        /// <summary>The game page's board: the 20 lines under its header.</summary>
+        public static List<string> Board(string screen) => screen.Split('\n').Skip(1).Take(20).ToList();
+
+        public static int Count(string screen, char cell) => Board(screen).Sum(row => row.Count(c => c == cell));
 
         public static Point Head(Snake snake) => snake.Elements.Last().Location;
 
