@@ -14,7 +14,8 @@ namespace MetroSnake
     [DataContract]
     public class OpponentSnake : Snake
     {
-        private Random r = new Random();
+        // Static, as a field initializer does not run when a saved snake is read back.
+        private static readonly Random r = new Random();
         protected override SnakeElement CreateSnakeElement(int row, int col)
         {
             var element = new OpponentSnakeElement(row, col);

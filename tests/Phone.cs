@@ -13,14 +13,18 @@ namespace MetroSnake.Tests
     /// <summary>Runs the app on the stand-in phone, as the example does.</summary>
     static class Phone
     {
-        /// <summary>A fresh install unless relaunch; OK/Cancel boxes get ok.</summary>
-        public static PhoneHost Launch(bool relaunch = false, bool ok = true)
+        /// <summary>What an OK/Cancel box is answered: true for ok, as each launch starts.</summary>
+        public static bool Answer;
+
+        /// <summary>A fresh install unless relaunch.</summary>
+        public static PhoneHost Launch(bool relaunch = false)
         {
             if (!relaunch)
             {
                 PhoneHost.Install();
             }
-            return PhoneHost.Launch(typeof(App), box => ok);
+            Answer = true;
+            return PhoneHost.Launch(typeof(App), box => Answer);
         }
 
         public static App App => (App)Application.Current;
