@@ -18,7 +18,7 @@ while (!host.Closed && (line = Console.ReadLine()) != null)
     {
         host.Do(line);
     }
-    catch (ArgumentException ex)
+    catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
     {
         Console.WriteLine(ex.Message);
     }

@@ -63,7 +63,7 @@ namespace System.Windows.Controls
     }
 
     public class RowDefinition { public GridLength Height { get; set; } }
-    public class ColumnDefinition { public GridLength Width { get; set; } }
+    public class ColumnDefinition { }
 
     public class Grid : Panel
     {
@@ -145,12 +145,6 @@ namespace System.Windows.Controls
                 return index >= 0 && index < items.Count ? items[index] : null;
             }
             set { ClearValue(SelectedIndexProperty); ClearValue(SelectedItemProperty); SetValue(SelectedItemProperty, value); }
-        }
-
-        public int SelectedIndex
-        {
-            get => ShownItems.IndexOf(SelectedItem);
-            set { ClearValue(SelectedItemProperty); ClearValue(SelectedIndexProperty); SetValue(SelectedIndexProperty, value); }
         }
 
         public object SelectedValue => SelectedItem;

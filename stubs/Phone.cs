@@ -23,8 +23,8 @@ namespace Microsoft.Phone.Controls
         internal PageOrientation Orientation { get; set; }
         protected virtual void OnNavigatedTo(NavigationEventArgs e) { }
         protected virtual void OnNavigatedFrom(NavigationEventArgs e) { }
-        internal void NavigatedTo(NavigationEventArgs e) => OnNavigatedTo(e);
-        internal void NavigatedFrom(NavigationEventArgs e) => OnNavigatedFrom(e);
+        internal void NavigatedTo() => OnNavigatedTo(new NavigationEventArgs());
+        internal void NavigatedFrom() => OnNavigatedFrom(new NavigationEventArgs());
     }
 
     /// <summary>The app's first frame is the one the phone navigates; it keeps the back stack.</summary>
@@ -60,33 +60,30 @@ namespace Microsoft.Phone.Controls
             }
             catch (Exception ex)
             {
-                var failed = new NavigationFailedEventArgs(uri, ex);
-                NavigationFailed?.Invoke(this, failed);
-                if (failed.Handled) return;
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(ex));
                 throw;
             }
             if (Page != null)
             {
-                Page.NavigatedFrom(new NavigationEventArgs(uri));
+                Page.NavigatedFrom();
                 backStack.Push(Page);
             }
-            Show(page, uri);
+            Show(page);
         }
 
         internal void GoBack()
         {
             var page = backStack.Pop();
-            Page.NavigatedFrom(new NavigationEventArgs(null));
-            Show(page, null);
+            Page.NavigatedFrom();
+            Show(page);
         }
 
-        void Show(PhoneApplicationPage page, Uri uri)
+        void Show(PhoneApplicationPage page)
         {
-            var e = new NavigationEventArgs(uri);
             Content = page;
             page.NavigationService = service;
-            Navigated?.Invoke(this, e);
-            page.NavigatedTo(e);
+            Navigated?.Invoke(this, new NavigationEventArgs());
+            page.NavigatedTo();
             page.RaiseLoaded();
         }
     }
@@ -107,18 +104,12 @@ namespace Microsoft.Phone.Controls
 
 namespace System.Windows.Navigation
 {
-    public class NavigationEventArgs : EventArgs
-    {
-        internal NavigationEventArgs(Uri uri) { Uri = uri; }
-        public Uri Uri { get; }
-    }
+    public class NavigationEventArgs : EventArgs { }
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception) { Uri = uri; Exception = exception; }
-        public Uri Uri { get; }
+        internal NavigationFailedEventArgs(Exception exception) { Exception = exception; }
         public Exception Exception { get; }
-        public bool Handled { get; set; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
@@ -128,7 +119,6 @@ namespace System.Windows.Navigation
     {
         readonly Microsoft.Phone.Controls.PhoneApplicationFrame frame;
         internal NavigationService(Microsoft.Phone.Controls.PhoneApplicationFrame frame) { this.frame = frame; }
-        public bool CanGoBack => frame.CanGoBack;
         public bool Navigate(Uri source) { frame.Navigate(source); return true; }
         public void GoBack() => frame.GoBack();
     }

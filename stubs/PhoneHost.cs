@@ -98,8 +98,8 @@ namespace Microsoft.Phone.Host
                 case "swipe": Dispatch(Swipe); break;
                 case "back": Dispatch(() => { if (Frame.CanGoBack) Frame.GoBack(); else Close(); }); break;
                 case "wait": Wait(int.Parse(argument)); break;
-                case "deactivate": Dispatch(() => { Frame.Page.NavigatedFrom(new System.Windows.Navigation.NavigationEventArgs(null)); Service.RaiseDeactivated(); }); break;
-                case "activate": Dispatch(() => { Service.RaiseActivated(); Frame.Page.NavigatedTo(new System.Windows.Navigation.NavigationEventArgs(null)); }); break;
+                case "deactivate": Dispatch(() => { Frame.Page.NavigatedFrom(); Service.RaiseDeactivated(); }); break;
+                case "activate": Dispatch(() => { Service.RaiseActivated(); Frame.Page.NavigatedTo(); }); break;
                 case "close": Dispatch(Close); break;
                 case "open": Dispatch(() => Frame.Navigate(new Uri(argument, UriKind.Relative))); break;
                 default: throw new ArgumentException("Unknown gesture: " + gesture);
@@ -108,7 +108,7 @@ namespace Microsoft.Phone.Host
 
         void Close()
         {
-            Frame.Page.NavigatedFrom(new System.Windows.Navigation.NavigationEventArgs(null));
+            Frame.Page.NavigatedFrom();
             Service.RaiseClosing();
             Closed = true;
         }

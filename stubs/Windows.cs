@@ -121,7 +121,6 @@ namespace System.Windows
         public double Height { get; set; } = double.NaN;
         public Thickness Margin { get; set; }
         public Style Style { get; set; }
-        public HorizontalAlignment HorizontalAlignment { get; set; }
         public DependencyObject Parent { get; internal set; }
         public event RoutedEventHandler Loaded;
 
