@@ -128,6 +128,9 @@ namespace System.Windows.Controls
             content.Parent = this;
             return content;
         }).ToList();
+
+        /// <summary>The item that one of LogicalChildren shows.</summary>
+        internal object ItemFor(UIElement container) => Items.Contains(container) ? container : ((FrameworkElement)container).DataContext;
     }
 
     public class ListBox : ItemsControl

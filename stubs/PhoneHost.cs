@@ -127,7 +127,7 @@ namespace Microsoft.Phone.Host
                 foreach (var element in Ancestors(target))
                 {
                     if ((element as FrameworkElement)?.Parent is ListBox list)
-                        list.SelectedItem = list.Items.Contains(element) ? element : ((FrameworkElement)element).DataContext;
+                        list.SelectedItem = list.ItemFor(element);
                     element.RaiseTap(e);
                 }
             });
@@ -231,7 +231,7 @@ namespace Microsoft.Phone.Host
                     var items = list.LogicalChildren.Select(container =>
                     {
                         var shown = Lines(container);
-                        var item = list.Items.Contains(container) ? container : ((FrameworkElement)container).DataContext;
+                        var item = list.ItemFor(container);
                         if (shown.Count > 0 && item != null && Equals(item, list.SelectedItem))
                         {
                             shown[0][0] = shown[0][0] with { Text = "[" + shown[0][0].Text };
