@@ -102,7 +102,7 @@ namespace MetroSnake
         }
 
         /// <summary>
-        /// Runs only on a fresh launch; resuming goes through Application_Activated.
+        /// Runs on a fresh launch, and from Application_Activated when a tombstoned app comes back.
         /// </summary>
         private void Application_Launching(object sender, LaunchingEventArgs e)
         {
@@ -169,11 +169,12 @@ namespace MetroSnake
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
             // Reloads only when the view model is empty; a resume that kept its memory skips the
-            // reload.
+            // reload. A tombstoned app comes back without Launching, so it sets up here what
+            // Launching does; the main page loads the view model, and builds its panorama items,
+            // when it is shown.
             if (!ViewModel.IsDataLoaded)
             {
-                ViewModel.LoadData();
-                LoadPersistedSettings();
+                Application_Launching(sender, null);
             }
         }
 

@@ -66,9 +66,10 @@ namespace Microsoft.Phone.Host
         /// <summary>
         /// Starts the app as a new process: its static fields start over, Launching is raised and the root
         /// frame goes to the default page named in Properties/WMAppManifest.xml. An OK/Cancel message box
-        /// asks answer, which says true for OK.
+        /// asks answer, which says true for OK. With tombstoned, the app comes back as a new process after
+        /// it was deactivated on that page and tombstoned: Activated is raised in place of Launching.
         /// </summary>
-        public static PhoneHost Launch(Type appType, Func<string, bool> answer)
+        public static PhoneHost Launch(Type appType, Func<string, bool> answer, bool tombstoned = false)
         {
             foreach (var field in appType.Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -81,7 +82,7 @@ namespace Microsoft.Phone.Host
             host.App = (Application)Activator.CreateInstance(appType);
             var manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "WMAppManifest.xml"));
             var page = manifest.Descendants("DefaultTask").First().Attribute("NavigationPage").Value;
-            host.Dispatch(() => host.Service.RaiseLaunching());
+            host.Dispatch(() => { if (tombstoned) host.Service.RaiseActivated(); else host.Service.RaiseLaunching(); });
             host.Dispatch(() => host.Frame.Navigate(new Uri("/" + page, UriKind.Relative)));
             return host;
         }

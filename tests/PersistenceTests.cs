@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using System.Windows.Media;
 using MetroSnake;
 using Xunit;
 
@@ -74,6 +75,15 @@ namespace MetroSnake.Tests
 
             host.After("activate", "wait 500");
             Assert.Equal(new Point(10, 11), Phone.Head(Phone.State.SnakeInstance));
+
+            // Tombstoned, the app comes back without Launching, and still has its mazes and darkened brushes.
+            var wallColor = ((SolidColorBrush)Phone.App.Resources["GridLineBrush"]).Color;
+            host.After("deactivate");
+            host = Phone.Launch(tombstoned: true);
+            Assert.Contains("Select Maze\n[Box]\n", host.After("swipe"));
+            Assert.Equal(wallColor, ((SolidColorBrush)Phone.App.Resources["GridLineBrush"]).Color);
+            host.After("tap resume", "wait 500");
+            Assert.Equal(new Point(10, 12), Phone.Head(Phone.State.SnakeInstance));
         }
 
         [Fact]

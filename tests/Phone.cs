@@ -16,15 +16,15 @@ namespace MetroSnake.Tests
         /// <summary>What an OK/Cancel box is answered: true for ok, as each launch starts.</summary>
         public static bool Answer;
 
-        /// <summary>A fresh install unless relaunch.</summary>
-        public static PhoneHost Launch(bool relaunch = false)
+        /// <summary>A fresh install unless relaunch or tombstoned.</summary>
+        public static PhoneHost Launch(bool relaunch = false, bool tombstoned = false)
         {
-            if (!relaunch)
+            if (!relaunch && !tombstoned)
             {
                 PhoneHost.Install();
             }
             Answer = true;
-            return PhoneHost.Launch(typeof(App), box => Answer);
+            return PhoneHost.Launch(typeof(App), box => Answer, tombstoned);
         }
 
         public static App App => (App)Application.Current;
