@@ -186,8 +186,8 @@ namespace MetroSnake
                 }
 
                 // After a snake collision, a strictly longer opponent ends the game. Otherwise,
-                // ties included, the opponent is dropped from the state. For example, player
-                // length 5 against opponent length 4 drops the opponent.
+                // ties included, the opponent is dropped from the state and its body from the
+                // board. For example, player length 5 against opponent length 4 drops the opponent.
                 if (snakeResult == Collision.SnakeCollision || opponentResult == Collision.SnakeCollision)
                 {
                     if (State.OpponentSnakeInstance.Elements.Count > State.SnakeInstance.Elements.Count)
@@ -196,6 +196,7 @@ namespace MetroSnake
                     }
                     else
                     {
+                        State.OpponentSnakeInstance.RemoveTail(State.OpponentSnakeInstance.Elements[State.OpponentSnakeInstance.Elements.Count - 1] as SnakeElement, _canvas);
                         State.OpponentSnakeInstance = null;
                     }
                 }

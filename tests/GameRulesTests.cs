@@ -95,6 +95,7 @@ namespace MetroSnake.Tests
             Assert.True(game.GameLoop());
             Assert.Equal(500, state.Score);
             Assert.Null(state.OpponentSnakeInstance);
+            Assert.Empty(game.Canvas.GetAllItems(typeof(OpponentSnakeElement)));
 
             // A longer computer snake that cuts the player ends the game.
             var longer = new GameState(GameModes.ClassicOpen);
