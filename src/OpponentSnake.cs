@@ -102,8 +102,8 @@ namespace MetroSnake
                 }
                 else if (targetCol - col > 0)
                 {
-                    // The column distance is also compared against half of maxRows.
-                    if (targetCol - col < maxRows / 2)
+                    // The column distance is compared against half of maxCols.
+                    if (targetCol - col < maxCols / 2)
                     {
                         bestHDir = SnakeDirection.Right;
                     }
@@ -114,7 +114,7 @@ namespace MetroSnake
                 }
                 else
                 {
-                    if (col - targetCol < maxRows / 2)
+                    if (col - targetCol < maxCols / 2)
                     {
                         bestHDir = SnakeDirection.Left;
                     }
