@@ -29,6 +29,8 @@ namespace MetroSnake
 
         private bool highScoreReached = false;
 
+        private static Microsoft.Xna.Framework.Audio.SoundEffect eatSound;
+
         public GameInstance(GameState state)
         {
             State = state;
@@ -247,12 +249,18 @@ namespace MetroSnake
                     }
                     if ( ((App)App.Current).Settings.Sounds)
                     {
-                        var stream = Microsoft.Xna.Framework.TitleContainer.OpenStream("Audio/Eat2.wav");
-                        var effect = Microsoft.Xna.Framework.Audio.SoundEffect.FromStream(stream);
+                        // Read once and kept, so eating opens no new stream or effect each time.
+                        if (eatSound == null)
+                        {
+                            using (var stream = Microsoft.Xna.Framework.TitleContainer.OpenStream("Audio/Eat2.wav"))
+                            {
+                                eatSound = Microsoft.Xna.Framework.Audio.SoundEffect.FromStream(stream);
+                            }
+                        }
                         // XNA audio played from a Silverlight app needs the framework dispatcher
                         // pumped before Play.
                         Microsoft.Xna.Framework.FrameworkDispatcher.Update();
-                        effect.Play();
+                        eatSound.Play();
                     }
                     
                 }
