@@ -78,7 +78,7 @@ namespace MetroSnake.Tests
 
             // Tombstoned, the app comes back without Launching, and still has its mazes and darkened brushes.
             var wallColor = ((SolidColorBrush)Phone.App.Resources["GridLineBrush"]).Color;
-            host.After("deactivate");
+            host.After("back", "deactivate");
             host = Phone.Launch(tombstoned: true);
             Assert.Contains("Select Maze\n[Box]\n", host.After("swipe"));
             Assert.Equal(wallColor, ((SolidColorBrush)Phone.App.Resources["GridLineBrush"]).Color);
