@@ -95,7 +95,7 @@ namespace MetroSnake
                 var col = (int)Math.Round(random.NextDouble() * (this.NumCols - 1));
 
                 var mfood = new MegaFood(row, col);
-                (mfood as MegaFood).ExpiryCountdown = 38;
+                mfood.ExpiryCountdown = 38;
                 if (AddPlayItem(mfood, false))
                 {
                     count--;
