@@ -27,7 +27,6 @@ namespace MetroSnake
            
             // Only the dark-theme flag decides the background; any theme that is not dark falls
             // through to the light image.
-            var light = (Visibility)this.Resources["PhoneLightThemeVisibility"];
             var dark = (Visibility)this.Resources["PhoneDarkThemeVisibility"];
             ImageBrush brush = new ImageBrush();
             if(dark == Visibility.Visible)
@@ -265,7 +264,6 @@ namespace MetroSnake
         private static ListBox GetMazeListBox()
         {
             ListBox lstbox = new ListBox();
-            lstbox.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Mazes"));
             lstbox.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Mazes"));
             // The maze is bound by index, while StartGame reads the selected item's Value; both
             // must refer to the same maze.
