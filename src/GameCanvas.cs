@@ -120,13 +120,11 @@ namespace MetroSnake
 
         public bool AddPlayItem(PlayItem item)
         {
-            PlayItem originalItem = null;
-            return AddPlayItem(item, true, out originalItem);
+            return AddPlayItem(item, true, out _);
         }
         public bool AddPlayItem(PlayItem item, bool overwrite)
         {
-            PlayItem originalItem = null;
-            return AddPlayItem(item, overwrite, out originalItem);
+            return AddPlayItem(item, overwrite, out _);
         }
         /// <summary>
         /// With overwrite off, an occupied cell is left untouched and false is returned. Otherwise

@@ -317,7 +317,6 @@ namespace MetroSnake
         }
         public void ChangeSnakeDirection(Snake.SnakeDirection dir)
         {
-            var head = State.SnakeInstance.Elements[State.SnakeInstance.Elements.Count - 1];
             // Enum order is Right 0, Down 1, Left 2, Up 3, so a difference of 1 or 3 means a
             // quarter turn. For example, Right to Up is 3 and accepted, while Right to Left is 2
             // and ignored. Keeping the current direction gives 0 and is ignored too.

@@ -18,13 +18,11 @@ namespace MetroSnake
         private static readonly Random r = new Random();
         protected override SnakeElement CreateSnakeElement(int row, int col)
         {
-            var element = new OpponentSnakeElement(row, col);
-            return element;
+            return new OpponentSnakeElement(row, col);
         }
         public void DecideMove(Snake ourSnake, GameCanvas canvas, int maxRows, int maxCols)
         {
             RunFrom(ourSnake, canvas, maxRows, maxCols);
-            return;
         }
 
         public void RunFrom(Snake ourSnake, GameCanvas canvas, int maxRows, int maxCols)
@@ -226,8 +224,7 @@ namespace MetroSnake
             row = (row + maxRows) % maxRows;
             col = (col + maxCols) % maxCols;
 
-            var nextItem = canvas.GetPlayItemAt(row, col);
-            return nextItem;
+            return canvas.GetPlayItemAt(row, col);
         }
 
         private static bool IsCollision(PlayItem nextItem)
@@ -270,11 +267,7 @@ namespace MetroSnake
         /// </summary>
         public void Chase(Snake ourSnake, GameCanvas canvas)
         {
-            var row = (int)ourSnake.Elements[0].Location.X;
-            var col = (int)ourSnake.Elements[0].Location.Y;
-
-            SnakeDirection dir = ourSnake.Direction;
-            Direction = dir;
+            Direction = ourSnake.Direction;
         }
     }
 }

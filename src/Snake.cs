@@ -121,8 +121,7 @@ namespace MetroSnake
         }
         protected virtual SnakeElement CreateSnakeElement(int row, int col)
         {
-            var element = new SnakeElement(row, col);
-            return element;
+            return new SnakeElement(row, col);
         }
     }
 }
