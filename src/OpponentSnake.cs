@@ -15,7 +15,7 @@ namespace MetroSnake
     public class OpponentSnake : Snake
     {
         // Static, as a field initializer does not run when a saved snake is read back.
-        private static readonly Random r = new Random();
+        private static readonly Random random = new Random();
         protected override SnakeElement CreateSnakeElement(int row, int col)
         {
             return new OpponentSnakeElement(row, col);
@@ -126,7 +126,7 @@ namespace MetroSnake
                 {
                     // Rounding a draw from [0, 1) gives 0 for draws below one half, so Up and Down
                     // are about equally likely.
-                    if (Math.Round(r.NextDouble()) == 0)
+                    if (Math.Round(random.NextDouble()) == 0)
                     {
                         this.Direction = SnakeDirection.Up;
                     }
@@ -138,7 +138,7 @@ namespace MetroSnake
                 //verticalPerfect
                 if (verticalPerfect && Opposite(bestVDir, this.Direction))
                 {
-                    if (Math.Round(r.NextDouble()) == 0)
+                    if (Math.Round(random.NextDouble()) == 0)
                     {
                         this.Direction = SnakeDirection.Up;
                     }
