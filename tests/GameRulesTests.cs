@@ -117,16 +117,16 @@ namespace MetroSnake.Tests
 
             // From column 13 to column 2 the way round the edge, to the right, is shorter.
             game.Canvas.AddPlayItem(new Food(10, 2));
-            opponent.DecideMove(state.SnakeInstance, game.Canvas, 20, 20);
+            opponent.DecideMove(state.SnakeInstance, game.Canvas, game.NumRows, game.NumCols);
             Assert.Equal(Snake.SnakeDirection.Right, opponent.Direction);
 
             game.Canvas.AddPlayItem(new MegaFood(5, 13));
-            opponent.DecideMove(state.SnakeInstance, game.Canvas, 20, 20);
+            opponent.DecideMove(state.SnakeInstance, game.Canvas, game.NumRows, game.NumCols);
             Assert.Equal(Snake.SnakeDirection.Up, opponent.Direction);
 
             // A wall ahead turns it clockwise, from up to right.
             game.Canvas.AddPlayItem(new WallElement { Location = new Point(9, 13) });
-            opponent.DecideMove(state.SnakeInstance, game.Canvas, 20, 20);
+            opponent.DecideMove(state.SnakeInstance, game.Canvas, game.NumRows, game.NumCols);
             Assert.Equal(Snake.SnakeDirection.Right, opponent.Direction);
         }
 

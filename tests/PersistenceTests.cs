@@ -114,7 +114,7 @@ namespace MetroSnake.Tests
 
             // The computer snake read back still decides: the mega food behind it on its row turns it up or down.
             var restored = new GameInstance(loaded);
-            loaded.OpponentSnakeInstance.DecideMove(loaded.SnakeInstance, restored.Canvas, 20, 20);
+            loaded.OpponentSnakeInstance.DecideMove(loaded.SnakeInstance, restored.Canvas, restored.NumRows, restored.NumCols);
             Assert.Contains(loaded.OpponentSnakeInstance.Direction, new[] { Snake.SnakeDirection.Up, Snake.SnakeDirection.Down });
         }
     }
