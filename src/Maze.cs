@@ -19,8 +19,8 @@ namespace MetroSnake
         public Point SnakePosition { get; set; }
 
         /// <summary>
-        /// Start position defaults to the top-left corner; layouts with a wall through that corner
-        /// or close to it must override it.
+        /// (0, 0) sets no start of its own: the snake starts at the game's default spot mid-board,
+        /// so layouts with a wall through that spot must override it.
         /// </summary>
         public Maze()
         {
@@ -141,9 +141,8 @@ namespace MetroSnake
     }
 
     /// <summary>
-    /// Splits the field into four quarters through its centre. The start is moved to 0.7, 0.7
-    /// because the default corner start would sit on nothing but keeps the snake clear of the cross
-    /// lines.
+    /// Splits the field into four quarters through its centre. The start is moved to 0.7, 0.7,
+    /// because the default start mid-board lies on the cross lines.
     /// </summary>
     public class Cross : Maze
     {
@@ -176,8 +175,7 @@ namespace MetroSnake
         {
             this.Name = "Blocks";
             this.Lines = new List<List<Point>>();
-            // The first bar lies on the top edge, at 0, and the default start position is the
-            // corner point where it begins.
+            // The first bar lies on the top edge, at 0.
             this.Lines.Add(new List<Point>() {
                 new Point(0, 0),
                 new Point(0.35, 0),
